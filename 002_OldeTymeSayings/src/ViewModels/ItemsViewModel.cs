@@ -38,6 +38,11 @@ namespace OldeTymeSayings.ViewModels
 
             LoadItemsCommand.Execute(null);
             ItemTapped = new Command<WPPostModel>(OnItemSelected);
+            DeleteJobsiteCommand = new Command<WPPostModel>(async item =>
+            {
+                deleteItem = item;
+                await DeletePost();
+            });
         }
 
         public async Task DeletePost()
@@ -149,7 +154,7 @@ namespace OldeTymeSayings.ViewModels
             });
         }
 
-        async void list_ItemTapped(object sender, ItemTappedEventArgs e)
+        public async void list_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             var post = e.Item as WPPostModel;
             await Application.Current.MainPage.Navigation.PushModalAsync(new PostDetails(post));

@@ -1,0 +1,6 @@
+namespace OldeTymeSayings.Models
+{
+    public class Item
+    {
+    }
+}
