@@ -21,6 +21,13 @@ namespace OldeTymeSayings.Tests
         readonly StringWriter screen = new StringWriter();
         const string Penny = "A PENNY SAVED IS A PENNY EARNED";
 
+        /// <summary>What the screen printed; the writer that the app prints through is locked while it is read.</summary>
+        string Shown(bool clear = false)
+        {
+            lock (Console.Out)
+                return clear ? screen.GetStringBuilder().Clear().ToString() : screen.ToString();
+        }
+
         ItemsPage Start(bool admin = true, string url = null, int category = 11)
         {
             Program.UseSettings();
@@ -43,7 +50,7 @@ namespace OldeTymeSayings.Tests
 
         void Type(params object[] lines) => Array.ForEach(lines, line => Screen.Type(line.ToString()));
 
-        void Expect(string text) => Until(() => screen.ToString().Contains(text));
+        void Expect(string text) => Until(() => Shown().Contains(text));
 
         /// <summary>Prints the page anew, once it shows the text, and gives the number beside it.</summary>
         int Number(string text)
@@ -51,9 +58,9 @@ namespace OldeTymeSayings.Tests
             Match match = null;
             Until(() =>
             {
-                screen.GetStringBuilder().Clear();
+                Shown(true);
                 Screen.Print();
-                return (match = Regex.Match(screen.ToString(), $@"^\[(\d+)\] {Regex.Escape(text)}$", RegexOptions.Multiline)).Success;
+                return (match = Regex.Match(Shown(), $@"^\[(\d+)\] {Regex.Escape(text)}$", RegexOptions.Multiline)).Success;
             });
             return int.Parse(match.Groups[1].Value);
         }
@@ -73,7 +80,7 @@ namespace OldeTymeSayings.Tests
         {
             var page = Start();
             Number("WASTE NOT, WANT NOT");
-            var rows = Regex.Matches(screen.ToString(), @"^\[\d+\] (\S.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
+            var rows = Regex.Matches(Shown(), @"^\[\d+\] (\S.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
             var seeded = new[] { Penny, "BEAUTY IS IN THE EYE OF THE BEHOLDER", "DON’T COUNT YOUR CHICKENS BEFORE THEY HATCH", "WASTE NOT, WANT NOT" };
             Assert.Equal(seeded, rows.Where(seeded.Contains));
             Assert.DoesNotContain("SITE NEWS", rows);
@@ -126,7 +133,7 @@ namespace OldeTymeSayings.Tests
             Expect($"[share] {Penny}\n{Penny}\n<p>Save your pennies.</p>\n");
             Type(Number(Penny) + 1, "Close");
             Thread.Sleep(500);
-            Assert.DoesNotContain("[share]", screen.ToString());
+            Assert.DoesNotContain("[share]", Shown());
         }
 
         [Theory]
