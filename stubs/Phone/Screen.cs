@@ -82,8 +82,9 @@ namespace Xamarin.Forms.Platform.Android
             lock (gate)
             {
                 taps.Clear();
-                Console.WriteLine($"== {Top.Title} ==");
-                Print(Top);
+                var top = Top;
+                Console.WriteLine($"== {top.Title} ==");
+                Print(top);
             }
         }
 
