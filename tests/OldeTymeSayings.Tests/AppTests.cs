@@ -97,7 +97,6 @@ namespace OldeTymeSayings.Tests
         public void NoSayingsOrNoSiteShowsAnAlert(string url, int category)
         {
             var page = Start(url: url, category: category);
-            App.PostCategoryId = 11;
             Expect("!! Error\nNo items available.\n[1] Close");
             Type("Close");
             Assert.Empty(((ItemsViewModel)page.BindingContext).Posts);
