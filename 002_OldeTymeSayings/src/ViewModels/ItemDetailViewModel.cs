@@ -139,6 +139,7 @@ namespace OldeTymeSayings.ViewModels
             {
 
                 // Other error has occurred.
+                await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "Ok");
             }
         }
         /// <summary>
@@ -205,6 +206,7 @@ namespace OldeTymeSayings.ViewModels
                 catch (Exception ex)
                 {
                     // Pick contact failed
+                    await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "Ok");
                 }
             }else if(answer.Equals("Add New"))
             {

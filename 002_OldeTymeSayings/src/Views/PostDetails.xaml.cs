@@ -78,13 +78,12 @@ namespace OldeTymeSayings.Views
             {
                 // Sms is not supported on this device.
                 var fbsEr = fbsEx;
-                // Only an unsupported device alerts the user; any other failure from ComposeAsync
-                // is swallowed silently.
                 await DisplayAlert("Not Supported", "Sorry, your device does not support Texting.", "Ok");
             }
             catch (Exception ex)
             {
                 // Other error has occurred.
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 
