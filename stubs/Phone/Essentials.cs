@@ -63,12 +63,6 @@ namespace Xamarin.Essentials
 
     public class Contact
     {
-        public string Id { get; set; }
-        public string NamePrefix { get; set; }
-        public string GivenName { get; set; }
-        public string MiddleName { get; set; }
-        public string FamilyName { get; set; }
-        public string NameSuffix { get; set; }
         public string DisplayName { get; set; }
         public List<ContactPhone> Phones { get; } = new List<ContactPhone>();
         public List<ContactEmail> Emails { get; } = new List<ContactEmail>();

@@ -181,17 +181,10 @@ namespace OldeTymeSayings.ViewModels
                     if (contact == null)
                         return;
 
-                    var id = contact.Id;
-                    var prefix = contact.NamePrefix;
-                    var givenName = contact.GivenName;
-                    var middleName = contact.MiddleName;
-                    var familyName = contact.FamilyName;
-                    var _suffix = contact.NameSuffix;
-                    var _name = contact.DisplayName;
                     var phones = contact.Phones;
                     var emails = contact.Emails;
 
-                    this.name = _name;
+                    this.name = contact.DisplayName;
                     // Only the first email and first phone are taken; with none, the earlier value
                     // stays and AddContact will ask for it.
                     if (emails.Count > 0)
@@ -221,8 +214,7 @@ namespace OldeTymeSayings.ViewModels
             // even if the update then fails.
             JobsitePost.title = Text;
             JobsitePost.content = Description;
-            string response = string.Empty;
-            response = await JobsitePost.UpdatePost(JobsitePost, App.CustomPostType);
+            string response = await JobsitePost.UpdatePost(JobsitePost, App.CustomPostType);
             IsBusy = false;
             MainThread.BeginInvokeOnMainThread(async () =>
             {

@@ -48,12 +48,10 @@ namespace OldeTymeSayings.ViewModels
         public async Task DeletePost()
         {
             IsBusy = true;
-            WPPostModel model = new WPPostModel();
-            model = deleteItem;
-            string response = string.Empty;
+            WPPostModel model = deleteItem;
             // deleteItem must be set before this runs; the model is the same reference, so
             // Posts.Remove below finds it.
-            response = await model.DeletePost(model,App.CustomPostType);
+            string response = await model.DeletePost(model,App.CustomPostType);
             IsBusy = false;
             MainThread.BeginInvokeOnMainThread(async () =>
             {
@@ -84,9 +82,8 @@ namespace OldeTymeSayings.ViewModels
                 // screen empty rather than stale.
                 Items.Clear();
                 Posts.Clear();
-                List<WPPostModel> enums = new List<WPPostModel>();
-                enums = await new WPPostModel().GetPostsEnum("",App.PostCategoryId);
-                if(enums.Count == 0)
+                List<WPPostModel> posts = await new WPPostModel().GetPostsEnum("",App.PostCategoryId);
+                if(posts.Count == 0)
                 {
                     await Application.Current.MainPage.DisplayAlert("Error", "No items available.", "Close");
                     return;
@@ -95,8 +92,8 @@ namespace OldeTymeSayings.ViewModels
                 // Sorting uses the original titles; upper-casing happens afterwards, so "apple"
                 // comes before "Banana" only if the default comparer ranks it that way, and the
                 // displayed text is all capitals.
-                List<WPPostModel> sorted = enums.OrderBy(x => x.title).ToList();
-                foreach (var e in sorted.ToList())
+                List<WPPostModel> sorted = posts.OrderBy(x => x.title).ToList();
+                foreach (var e in sorted)
                 {
                     e.title = e.title.ToUpper();
                     Posts.Add(e);
@@ -140,8 +137,8 @@ namespace OldeTymeSayings.ViewModels
             // DisplayAlert returns true for the accept button, here "Share".
             if(await Application.Current.MainPage.DisplayAlert(item.title, item.content, "Share", "Close"))
             {
-                string smsMessage = item.title.ToUpper() + System.Environment.NewLine + item.content;
-                await ShareText(smsMessage,item.title);
+                string shareMessage = item.title.ToUpper() + System.Environment.NewLine + item.content;
+                await ShareText(shareMessage,item.title);
             }
         }
 

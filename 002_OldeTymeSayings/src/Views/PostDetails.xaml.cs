@@ -15,10 +15,8 @@ namespace OldeTymeSayings.Views
         public PostDetails(WPPostModel item)
         {
             InitializeComponent();
-            Item = new WPPostModel();
-            // The instance built on the line above is replaced at once, so Item is whatever the
-            // caller passed, including null; OnAppearing reads Item.title and Item.content without
-            // a check.
+            // Item is whatever the caller passed, including null; OnAppearing reads Item.title and
+            // Item.content without a check.
             Item = item;
         }
 
@@ -33,9 +31,8 @@ namespace OldeTymeSayings.Views
                 navigationPage.BarBackgroundColor = Color.Black;
                 navigationPage.BarTextColor = Color.White;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var err = e.Message;
             }
             var helper = new Helper();
             txtTitle.Text = Item.title;
@@ -50,13 +47,13 @@ namespace OldeTymeSayings.Views
             myAds.IsVisible = true;
         }
 
-        public async void btnShare_Clicked_1(object sender, EventArgs e)
+        public async void btnShare_Clicked(object sender, EventArgs e)
         {
             // The shared text is the upper-cased title, a line break, then the cleaned details; an
             // empty title still leaves the leading line break.
-            string shTitle = txtTitle.Text.ToUpper() + Environment.NewLine
+            string shareMessage = txtTitle.Text.ToUpper() + Environment.NewLine
                 + txtDetails.Text;
-            await ShareText(shTitle, txtTitle.Text);
+            await ShareText(shareMessage, txtTitle.Text);
         }
 
         public async Task ShareText(string text, string title)
@@ -74,10 +71,9 @@ namespace OldeTymeSayings.Views
             {
                 await Sms.ComposeAsync(new SmsMessage(messageText, new[] { recipient }));
             }
-            catch (FeatureNotSupportedException fbsEx)
+            catch (FeatureNotSupportedException)
             {
                 // Sms is not supported on this device.
-                var fbsEr = fbsEx;
                 await DisplayAlert("Not Supported", "Sorry, your device does not support Texting.", "Ok");
             }
             catch (Exception ex)
